@@ -1,0 +1,16 @@
+/*
+ * Each LateUpdate, places the object dlt plus dltTrans units behind mount along its own forward
+ * axis.
+ */
+using UnityEngine;
+
+public class FollowMount : MonoBehaviour {
+
+ public Transform mount;
+ public float dlt;
+ public float dltTrans;
+    private void LateUpdate()
+ {
+  this.transform.position = mount.transform.position - this.transform.forward * (dlt + dltTrans);
+ }
+}
