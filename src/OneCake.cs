@@ -83,6 +83,7 @@ public class OneCake : MonoBehaviour {
 				for (int j = 0; j < mat.Length; j++)
 				{
 					mat[j] = GetMat(previ2,ref curi2);
+					previ2 = curi2;
 				}
 				res[i].materials = mat;
 			}
@@ -99,6 +100,7 @@ public class OneCake : MonoBehaviour {
 				for (int j = 0; j < mat.Length; j++)
 				{
 					mat[j] = GetMat(previ2,ref curi2);
+					previ2 = curi2;
 				}
 				res2[i].materials = mat;
 			}

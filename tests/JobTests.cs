@@ -226,7 +226,15 @@ public class JobTests : Scene
 		Assert.All(cake.cake[0].GetComponentInChildren<Renderer>().materials, m => Assert.Contains(m, cake.swapCakeMats));
 		Assert.Equal(new[] { false, false, true, true, true }, cake.colliders.Select(c => c.activeSelf));
 		Start();
-		Assert.True(G.curCake.cake[1].activeSelf && !G.curCake.cake[0].activeSelf);
+		cake = G.curCake;
+		Assert.True(cake.cake[1].activeSelf && !cake.cake[0].activeSelf);
+		for (int i = 0; i < 10; i++)
+		{
+			var model = cake.cake[G.GetCake()];
+			cake.Activate();
+			var slots = model.GetComponentInChildren<Renderer>().materials;
+			Assert.NotSame(slots[0], slots[1]);
+		}
 	}
 
 	[Fact]
