@@ -10,15 +10,15 @@ public class Fado : MonoBehaviour {
 
     void Update ()
     {
-        float delay = spd * Time.deltaTime;
+        float step = spd * Time.deltaTime;
   // Snapping stops the last step from overshooting yEnd, and disabling the component ends further
   // Update calls.
-  if(transform.position.y - delay < yEnd)
+  if(transform.position.y - step < yEnd)
   {
    transform.position = new Vector3(transform.position.x, yEnd, transform.position.z);
    enabled = false;
    return;
   }
-  transform.position -= new Vector3(0f, delay, 0f);
+  transform.position -= new Vector3(0f, step, 0f);
     }
 }

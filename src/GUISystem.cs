@@ -170,15 +170,15 @@ public class GUISystem : MonoBehaviour {
 		float t = 1;
 		float dir = 1;
 
-		int ro = 0;
+		int turns = 0;
 		while (true)
 		{
 			float act = t + dir*Time.deltaTime;
 			if (act>max || act < t0)
 			{
 				dir*=-1;
-				ro++;
-				if (ro == 2)
+				turns++;
+				if (turns == 2)
 				break;
 			}
 			act= t + dir*Time.deltaTime;
@@ -192,20 +192,20 @@ public class GUISystem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// After tm seconds, and once t is non-null, shows the text and swings its alpha between 1 and
-	/// 0 until fado is cleared. It then hides the text.
+	/// After tm seconds, and once text is non-null, shows the text and swings its alpha between 1
+	/// and 0 until fado is cleared. It then hides the text.
 	/// </summary>
-	public IEnumerator FadePong(float tm, Text t)
+	public IEnumerator FadePong(float tm, Text text)
 	{
 		yield return new WaitForSeconds(tm);
 		while (true)
 		{
-			if (t != null)
+			if (text != null)
 			break;
 			yield return null;
 		}
 		
-		t.gameObject.SetActive(true);
+		text.gameObject.SetActive(true);
 		float t0 = 1;
 		float dir = -1;
 		float spd = 1;
@@ -214,56 +214,56 @@ public class GUISystem : MonoBehaviour {
 		{
 			if (!fado)
 			break;
-			float aact = act + dir*Time.deltaTime*spd;
-			if (aact < 0 || aact>1)
+			float next = act + dir*Time.deltaTime*spd;
+			if (next < 0 || next>1)
 			{
 				dir*=-1;
 			}
-			aact= act + dir*Time.deltaTime*spd;
+			next= act + dir*Time.deltaTime*spd;
 			
 			
-			t.color = new Color(t.color.r, t.color.g, t.color.b,aact);
-			act = aact;
+			text.color = new Color(text.color.r, text.color.g, text.color.b,next);
+			act = next;
 			yield return null;
 		}
-		t.gameObject.SetActive(false);
+		text.gameObject.SetActive(false);
 	}
 
 	/// <summary>
 	/// Fades the text in from 0 to 1, holds for stay seconds, fades it out, then hides it. Clearing
 	/// fado cuts this short.
 	/// </summary>
-	public IEnumerator FadeOnce(float tm, Text t, float stay)
+	public IEnumerator FadeOnce(float tm, Text text, float stay)
 	{
 		yield return new WaitForSeconds(tm);
 		
-		t.gameObject.SetActive(true);
+		text.gameObject.SetActive(true);
 		float t0 = 0;
 		float dir = 1;
 		float spd = 1;
 		float act = t0;
-		int ro = 0;
+		int turns = 0;
 		while (true)
 		{
 			if (!fado)
 			break;
-			float aact = act + dir*Time.deltaTime*spd;
-			if (aact < 0 || aact>1)
+			float next = act + dir*Time.deltaTime*spd;
+			if (next < 0 || next>1)
 			{
 				dir*=-1;
-				ro++;
-				if (ro==2)
+				turns++;
+				if (turns==2)
 				break;
 				yield return new WaitForSeconds(stay);
 			}
-			aact= act + dir*Time.deltaTime*spd;
+			next= act + dir*Time.deltaTime*spd;
 			
 			
-			t.color = new Color(t.color.r, t.color.g, t.color.b,aact);
-			act = aact;
+			text.color = new Color(text.color.r, text.color.g, text.color.b,next);
+			act = next;
 			yield return null;
 		}
-		t.gameObject.SetActive(false);
+		text.gameObject.SetActive(false);
 	}
 
 	/// <summary>

@@ -29,17 +29,17 @@ public class LevelParser : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Sums the first plac stage sizes and adds stg. For example, stages 3,4,5 with plac 2 and stg
-	/// 1 give 8.
+	/// Sums the first fullStages stage sizes and adds hits. For example, stages 3,4,5 with
+	/// fullStages 2 and hits 1 give 8.
 	/// </summary>
-	public float GetAllC(int lvl,int plac, int stg)
+	public float GetAllC(int lvl,int fullStages, int hits)
 	{
 		float f =0;
-		for (int i = 0; i < plac; i++)
+		for (int i = 0; i < fullStages; i++)
 		{
 			f+=lvls[lvl].stages[i];
 		}
-		f+=stg;
+		f+=hits;
 		return f;
 	}
 
@@ -55,18 +55,18 @@ public class LevelParser : MonoBehaviour {
 		int chestCur = 0;
 		for (int i = 0; i < lines.Length; i++)
 		{
-			string[] kk = lines[i].Split(new char[]{','});
+			string[] values = lines[i].Split(new char[]{','});
 			// A line without a comma ends parsing.
-			if (kk.Length<=1)
+			if (values.Length<=1)
 			break;
 			Level l = new Level();
-			l.num = int.Parse(kk[0]);
-			for (int j = 1; j < kk.Length; j++)
+			l.num = int.Parse(values[0]);
+			for (int j = 1; j < values.Length; j++)
 			{
-				if (kk[j].Length<1)
+				if (values[j].Length<1)
 				continue;
-				int nn = int.Parse(kk[j]);
-				if (nn == 1)
+				int value = int.Parse(values[j]);
+				if (value == 1)
 				{
 					cakeLevels.Add(cur, l.num);
 					cur++;
@@ -74,7 +74,7 @@ public class LevelParser : MonoBehaviour {
 				}
 				else
 				{	
-					l.stages.Add(nn);
+					l.stages.Add(value);
 				}
 			}
 			
@@ -99,13 +99,13 @@ public class LevelParser : MonoBehaviour {
 
 	public int GetNumCakes(int lvl)
 	{
-		int ro = 0;
+		int count = 0;
 		for (int i = 1; i < lvl; i++)
 		{
 			
-			ro+=lvls[i].newCake;
+			count+=lvls[i].newCake;
 		}
-		return ro+4;
+		return count+4;
 	}
 
 	public Dictionary<int, Level> lvls = new Dictionary<int, Level>();

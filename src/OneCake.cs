@@ -53,8 +53,8 @@ public class OneCake : MonoBehaviour {
 		podstavka[pieces-2].GetComponent<Renderer>().material = GControl.instance.GetRandomMat();
 		// Random.Range with ints excludes the upper bound, so a child from 1 to childCount-1 is
 		// shown.
-		int rr = Random.Range(1,podstavka[pieces-2].transform.childCount);
-		podstavka[pieces-2].transform.GetChild(rr).gameObject.SetActive(true);
+		int decoration = Random.Range(1,podstavka[pieces-2].transform.childCount);
+		podstavka[pieces-2].transform.GetChild(decoration).gameObject.SetActive(true);
 		for (int i = pieces; i < colliders.Length; i++)
 		{	
 			colliders[i].SetActive(true);
@@ -71,38 +71,38 @@ public class OneCake : MonoBehaviour {
 
 		cake[count].transform.localScale = new Vector3(scales[pieces-2], scales[pieces-2], scales[pieces-2]);
 
-		var res = cake[count].GetComponentsInChildren<SkinnedMeshRenderer>();
+		var skinned = cake[count].GetComponentsInChildren<SkinnedMeshRenderer>();
 		// Skinned renderers take priority; if any exist, plain mesh renderers are left alone.
-		if (res != null && res.Length!=0)
+		if (skinned != null && skinned.Length!=0)
 		{
-			for (int i = 0; i < res.Length; i++)
+			for (int i = 0; i < skinned.Length; i++)
 			{
-				Material[] mat = new Material[res[i].materials.Length];
-				int previ2 = -1;
-				int curi2 = 0;
+				Material[] mat = new Material[skinned[i].materials.Length];
+				int prevIndex = -1;
+				int curIndex = 0;
 				for (int j = 0; j < mat.Length; j++)
 				{
-					mat[j] = GetMat(previ2,ref curi2);
-					previ2 = curi2;
+					mat[j] = GetMat(prevIndex,ref curIndex);
+					prevIndex = curIndex;
 				}
-				res[i].materials = mat;
+				skinned[i].materials = mat;
 			}
 			return;
 		}
 
-		var res2 = cake[count].GetComponentsInChildren<MeshRenderer>();
+		var meshes = cake[count].GetComponentsInChildren<MeshRenderer>();
 
-		for (int i = 0; i < res2.Length; i++)
+		for (int i = 0; i < meshes.Length; i++)
 			{
-				Material[] mat = new Material[res2[i].materials.Length];
-				int previ2 = -1;
-				int curi2 = 0;
+				Material[] mat = new Material[meshes[i].materials.Length];
+				int prevIndex = -1;
+				int curIndex = 0;
 				for (int j = 0; j < mat.Length; j++)
 				{
-					mat[j] = GetMat(previ2,ref curi2);
-					previ2 = curi2;
+					mat[j] = GetMat(prevIndex,ref curIndex);
+					prevIndex = curIndex;
 				}
-				res2[i].materials = mat;
+				meshes[i].materials = mat;
 			}
  }
 

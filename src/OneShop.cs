@@ -41,8 +41,8 @@ public class OneShop : MonoBehaviour {
 
 	public void SaveShop()
 	{
-		string jn = JsonUtility.ToJson(shop);
-		PlayerPrefs.SetString("shop", jn);
+		string json = JsonUtility.ToJson(shop);
+		PlayerPrefs.SetString("shop", json);
 	}
 
 	public void Close()
@@ -86,8 +86,8 @@ public class OneShop : MonoBehaviour {
 					continue;
 				}
 				// Copied into a loop-local variable so that each listener keeps its own name.
-				string tmp = iconRoot.parent.GetChild(i).GetChild(j).name;
-				iconRoot.parent.GetChild(i).GetChild(j).GetComponentInChildren<Button>().onClick.AddListener(()=> {Clicked(tmp);});
+				string itemName = iconRoot.parent.GetChild(i).GetChild(j).name;
+				iconRoot.parent.GetChild(i).GetChild(j).GetComponentInChildren<Button>().onClick.AddListener(()=> {Clicked(itemName);});
 			}
 		}
 
@@ -203,7 +203,7 @@ public class OneShop : MonoBehaviour {
 			yield break;
 		}
 
-		int lenBefore = 4;
+		int flickers = 4;
 		
 		var filtered = shop.items.FindAll(x=> x.buyed==0 && x.tier == curRoot);
 
@@ -219,18 +219,18 @@ public class OneShop : MonoBehaviour {
 
 		// Flickers the selection frame over four random candidates, 0.1 s apart. The last one
 		// shown is the item unlocked, so the first fin pick is overwritten.
-		for (int i = 0; i < lenBefore; i++)
+		for (int i = 0; i < flickers; i++)
 		{
 			int ror = Random.Range(0,filtered.Count);
 			fin = ror;
 			Debug.Log(filtered[ror].itemName);
-			var tx= FindItem(filtered[ror].itemName);
-			tx.Find("chose").gameObject.SetActive(true);
+			var icon= FindItem(filtered[ror].itemName);
+			icon.Find("chose").gameObject.SetActive(true);
 			if (prev!=null)
 			prev.SetActive(false);
 
 			yield return new WaitForSeconds(0.1f);
-			prev = tx.Find("chose").gameObject;
+			prev = icon.Find("chose").gameObject;
 		}
 
 		prev.transform.parent.Find("lock").gameObject.SetActive(false);

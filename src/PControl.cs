@@ -37,14 +37,14 @@ public class PControl : MonoBehaviour {
 	/// false.
 	/// </summary>
 	public bool Checko(RectTransform[] obj) {
-		bool suka=false;
+		bool inside=false;
 		for(int i = 0; i < obj.Length; i++) {
 			if(RectTransformUtility.RectangleContainsScreenPoint(obj[i],Input.mousePosition)) {
-				suka=true;
+				inside=true;
 				break;
 			}
 		}
-		return suka;
+		return inside;
 	}
 	int projNum;
 	GameObject _lasto;
