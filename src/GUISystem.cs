@@ -1,7 +1,7 @@
 /*
  * Drives the animated menus with coroutines. Each Transpo names a target and two anchor
  * transforms, and DoMove slides a target between those anchors along the curve. StartDoing slides
- * the title elements in and pulses the tap-to-play text until EndDoing clears the shared fado
+ * the title elements in and pulses the tap-to-play text until EndDoing clears the shared menuShown
  * flag; on its first call only, it also starts the endless scale and drift loops. StartEnding and
  * EndEnding slide the end-screen set in and out. The buttons are wired in Awake, where the static
  * instance is set. StartShop and BackShop swap the menu slide for the shop panel slide.
@@ -37,11 +37,11 @@ public class GUISystem : MonoBehaviour {
 	/// <summary>
 	/// EndDoing clears this to stop the pulse and fade loops, and StartDoing sets it again.
 	/// </summary>
-	bool fado = true;
+	bool menuShown = true;
 	/// <summary>
 	/// Counts StartDoing calls so that the endless loops start only once.
 	/// </summary>
-	int fadero = 0;
+	int startCount = 0;
 	float tim = 1;
 	public GameObject[] hints;
 	public Button backShop;
@@ -193,7 +193,7 @@ public class GUISystem : MonoBehaviour {
 
 	/// <summary>
 	/// After tm seconds, and once text is non-null, shows the text and swings its alpha between 1
-	/// and 0 until fado is cleared. It then hides the text.
+	/// and 0 until menuShown is cleared. It then hides the text.
 	/// </summary>
 	public IEnumerator FadePong(float tm, Text text)
 	{
@@ -212,7 +212,7 @@ public class GUISystem : MonoBehaviour {
 		float act = t0;
 		while (true)
 		{
-			if (!fado)
+			if (!menuShown)
 			break;
 			float next = act + dir*Time.deltaTime*spd;
 			if (next < 0 || next>1)
@@ -231,7 +231,7 @@ public class GUISystem : MonoBehaviour {
 
 	/// <summary>
 	/// Fades the text in from 0 to 1, holds for stay seconds, fades it out, then hides it. Clearing
-	/// fado cuts this short.
+	/// menuShown cuts this short.
 	/// </summary>
 	public IEnumerator FadeOnce(float tm, Text text, float stay)
 	{
@@ -245,7 +245,7 @@ public class GUISystem : MonoBehaviour {
 		int turns = 0;
 		while (true)
 		{
-			if (!fado)
+			if (!menuShown)
 			break;
 			float next = act + dir*Time.deltaTime*spd;
 			if (next < 0 || next>1)
@@ -272,14 +272,14 @@ public class GUISystem : MonoBehaviour {
 	/// </summary>
 	public void StartDoing(float wait = 0)
 	{
-		fado = true;
+		menuShown = true;
 		StartCoroutine(FadePong(1, tap2play));
 		for (int i = 0; i < stf.Length; i++)
 		{
 			StartCoroutine(DoMove(stf[i].target, stf[i].beg, stf[i].end, wait));
 		}
-		fadero++;
-		if (fadero==1)
+		startCount++;
+		if (startCount==1)
 		{
 			for (int i = 0; i < fades.Length; i++)
 			{
@@ -293,13 +293,13 @@ public class GUISystem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Slides the menu elements back from end to beg. Clearing fado ends only the tap-to-play
+	/// Slides the menu elements back from end to beg. Clearing menuShown ends only the tap-to-play
 	/// pulse; the scale and drift loops keep running.
 	/// </summary>
 	public void EndDoing()
 	{
 		
-		fado = false;
+		menuShown = false;
 		for (int i = 0; i < stf.Length; i++)
 		{
 			StartCoroutine(DoMove(stf[i].target, stf[i].end, stf[i].beg));

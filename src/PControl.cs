@@ -18,7 +18,7 @@ public class PControl : MonoBehaviour {
 	public bool dead;
 	public bool started;
 	public static PControl instance;
-	float noPressT;
+	float holdT;
 	public FollowMount gun;
 	bool decr;
 	public GameObject particle;
@@ -106,22 +106,22 @@ public class PControl : MonoBehaviour {
 			}
 			shoot=true;particle.SetActive(true); lastTm=Time.time; Press();prevTm=Time.time;
 		}
-		// noPressT rises while held and falls after release, clamped to 0..maxDlt; holding 0.3 s
+		// holdT rises while held and falls after release, clamped to 0..maxDlt; holding 0.3 s
 		// then releasing for 0.1 s leaves 0.2, which is passed to the gun.
 		if(Input.GetMouseButton(0)) {
 			decr=false;
-			noPressT+=Time.deltaTime;
-			if(noPressT>maxDlt)noPressT=maxDlt;
+			holdT+=Time.deltaTime;
+			if(holdT>maxDlt)holdT=maxDlt;
 		}
 		if(!Input.GetMouseButton(0)) {
 			decr=true;
 		}
 		if(Input.GetMouseButtonUp(0)&&!GControl.instance.inTrans) { shoot=false; particle.SetActive(false);}
 		if(decr) {
-			noPressT-=Time.deltaTime;
-			if(noPressT<0)noPressT=0;
+			holdT-=Time.deltaTime;
+			if(holdT<0)holdT=0;
 		}
-		gun.dlt=noPressT;
+		gun.dlt=holdT;
 		if(shoot) {
 			if(lastProjectile!=null) {
 				lastProjectile.transform.position = gunPoint.position;
