@@ -11,6 +11,6 @@ public class FollowMount : MonoBehaviour {
  public float dltTrans;
     private void LateUpdate()
  {
-  this.transform.position = mount.transform.position - this.transform.forward * (dlt + dltTrans);
+  this.transform.position = mount.position - this.transform.forward * (dlt + dltTrans);
  }
 }

@@ -124,7 +124,7 @@ public class GUISystem : MonoBehaviour {
 		while (t < 1)
 		{
 			float act = curv.Evaluate(t);
-			what.transform.position = from.position+dir*act;
+			what.position = from.position+dir*act;
 			t+= Time.deltaTime;
 			yield return null;
 		}

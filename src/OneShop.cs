@@ -221,10 +221,9 @@ public class OneShop : MonoBehaviour {
 		// shown is the item unlocked, so the first fin pick is overwritten.
 		for (int i = 0; i < flickers; i++)
 		{
-			int ror = Random.Range(0,filtered.Count);
-			fin = ror;
-			Debug.Log(filtered[ror].itemName);
-			var icon= FindItem(filtered[ror].itemName);
+			fin = Random.Range(0,filtered.Count);
+			Debug.Log(filtered[fin].itemName);
+			var icon= FindItem(filtered[fin].itemName);
 			icon.Find("chose").gameObject.SetActive(true);
 			if (prev!=null)
 			prev.SetActive(false);

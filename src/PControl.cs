@@ -59,13 +59,12 @@ public class PControl : MonoBehaviour {
 	/// </summary>
 	public void Press() {
 		if(lastProjectile!=null) {
-			Vector3 scl=lastProjectile.gameObject.transform.localScale;
+			Vector3 scl=lastProjectile.transform.localScale;
 
-			lastProjectile.gameObject.transform.localScale = new Vector3(scl.x,scl.y,scl.z+Time.deltaTime*60);
+			lastProjectile.transform.localScale = new Vector3(scl.x,scl.y,scl.z+Time.deltaTime*60);
 			return;
 		}
-		GameObject inst;
-		inst = Instantiate(projectile);
+		GameObject inst = Instantiate(projectile);
 		inst.GetComponentInChildren<Renderer>().material=GControl.instance.curMat;
 		inst.transform.position = gunPoint.position;
 		inst.name+=projNum;
