@@ -116,9 +116,9 @@ public class GUISystem : MonoBehaviour {
 	/// Optionally waits, then slides what from from toward to. It samples curv as t runs from 0 to
 	/// 1 over about one second, so the curve shapes the easing.
 	/// </summary>
-	public IEnumerator DoMove(Transform what, Transform from, Transform to, float waito=0)
+	public IEnumerator DoMove(Transform what, Transform from, Transform to, float wait=0)
 	{
-		yield return new WaitForSeconds(waito);
+		yield return new WaitForSeconds(wait);
 		Vector3 dir = to.position - from.position;
 		float t = 0;
 		while (t < 1)

@@ -74,7 +74,7 @@ public class SoundControl : MonoBehaviour {
 			noSound.SetActive(false);
 		}
 	}
-	public void PlaySound(AudioClip clipo) {
-		AudioSource.PlayClipAtPoint(clipo, Camera.main.transform.position,volume);
+	public void PlaySound(AudioClip clip) {
+		AudioSource.PlayClipAtPoint(clip, Camera.main.transform.position,volume);
 	}
 }
